@@ -4,6 +4,7 @@ using System.Web.Mvc.Html;
 
 namespace ASP
 {
+    [System.Web.WebPages.PageVirtualPath("~/Views/Tickets/New.cshtml")]
     public class _Page_Views_Tickets_New_cshtml : WebViewPage<object>
     {
         public override void Execute()

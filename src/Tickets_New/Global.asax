@@ -1,0 +1,1 @@
+<%@ Application Inherits="Tickets_New.MvcApplication" Language="C#" %>
