@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
 using Xunit;
@@ -15,46 +14,25 @@ namespace Tickets_New.Tests
             this.site = site;
         }
 
-        public HttpClient Client()
-        {
-            var handler = new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = false };
-            return new HttpClient(handler) { BaseAddress = site.BaseAddress };
-        }
-
-        public static HttpResponseMessage Post(HttpClient client, string url, params string[] fields)
-        {
-            var form = new List<KeyValuePair<string, string>>();
-            for (var i = 0; i < fields.Length; i += 2)
-                form.Add(new KeyValuePair<string, string>(fields[i], fields[i + 1]));
-            return client.PostAsync(url, new FormUrlEncodedContent(form)).Result;
-        }
-
-        public HttpClient SignedIn(string user, string password)
-        {
-            var client = Client();
-            Assert.Equal(HttpStatusCode.Redirect, Post(client, "Home/Login", "UserName", user, "Password", password).StatusCode);
-            return client;
-        }
-
         [Fact]
         public void SignIn_RefusesWrongOrEmptyPassword_AndTakesTheRightOne()
         {
-            var client = Client();
+            var client = site.Client();
             foreach (var password in new[] { "wrong", "" })
             {
-                var refused = Post(client, "Home/Login", "UserName", "admin", "Password", password);
+                var refused = Site.Post(client, "Home/Login", "UserName", "admin", "Password", password);
                 Assert.Equal(HttpStatusCode.OK, refused.StatusCode);
                 Assert.Contains("Wrong user name or password", refused.Content.ReadAsStringAsync().Result);
             }
-            var signedIn = Post(client, "Home/Login", "UserName", "admin", "Password", "admin123");
+            var signedIn = Site.Post(client, "Home/Login", "UserName", "admin", "Password", "admin123");
             Assert.Equal("/Tickets/Dashboard", signedIn.Headers.Location.OriginalString);
         }
 
         [Fact]
         public void New_IsRefusedWithoutSession_AndAfterSignOut()
         {
-            Assert.Equal(HttpStatusCode.Redirect, Client().GetAsync("Tickets/New").Result.StatusCode);
-            var client = SignedIn("priya", "priya123");
+            Assert.Equal(HttpStatusCode.Redirect, site.Client().GetAsync("Tickets/New").Result.StatusCode);
+            var client = site.SignedIn("priya", "priya123");
             Assert.Equal(HttpStatusCode.OK, client.GetAsync("Tickets/New").Result.StatusCode);
             client.GetAsync("Home/Login").Wait();
             var refused = client.GetAsync("Tickets/New").Result;
@@ -65,7 +43,7 @@ namespace Tickets_New.Tests
         [Fact]
         public void New_AsBrandUser_ShowsThePageInTheLayoutWithTheBrand()
         {
-            var page = SignedIn("kiran", "kiran123").GetAsync("Tickets/New").Result.Content.ReadAsStringAsync().Result;
+            var page = site.SignedIn("kiran", "kiran123").GetAsync("Tickets/New").Result.Content.ReadAsStringAsync().Result;
             Assert.Contains("<h3 class=\"ticket_name mb-2 bb1 pb-2\">Add new ticket</h3>", page);
             Assert.Contains("<div class=\"left_section\">", page);
             Assert.Contains("<div class=\"comment_footer\">", page);

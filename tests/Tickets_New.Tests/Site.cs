@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
@@ -47,6 +48,27 @@ namespace Tickets_New.Tests
         }
 
         public Uri BaseAddress { get; }
+
+        public HttpClient Client()
+        {
+            var handler = new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = false };
+            return new HttpClient(handler) { BaseAddress = BaseAddress };
+        }
+
+        public static HttpResponseMessage Post(HttpClient client, string url, params string[] fields)
+        {
+            var form = new List<KeyValuePair<string, string>>();
+            for (var i = 0; i < fields.Length; i += 2)
+                form.Add(new KeyValuePair<string, string>(fields[i], fields[i + 1]));
+            return client.PostAsync(url, new FormUrlEncodedContent(form)).Result;
+        }
+
+        public HttpClient SignedIn(string user, string password)
+        {
+            var client = Client();
+            Assert.Equal(HttpStatusCode.Redirect, Post(client, "Home/Login", "UserName", user, "Password", password).StatusCode);
+            return client;
+        }
 
         // A port that is free, with the next one (start.sh's FastCGI port) free as well.
         private static int FreePort()

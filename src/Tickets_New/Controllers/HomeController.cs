@@ -7,6 +7,12 @@ namespace Tickets_New.Controllers
 {
     public class HomeController : Controller
     {
+        protected override void OnActionExecuting(ActionExecutingContext filterContext)
+        {
+            if (filterContext.ActionDescriptor.ActionName == "ChangePassword" && Session["UserName"] == null)
+                filterContext.Result = RedirectToAction("Login");
+        }
+
         public ActionResult Login()
         {
             Session.Abandon();
@@ -28,6 +34,34 @@ namespace Tickets_New.Controllers
             Session["Role"] = user["role"];
             Session["Brand_id"] = user["brand_id"];
             return RedirectToAction("Dashboard", "Tickets");
+        }
+
+        public ActionResult ChangePassword()
+        {
+            return View();
+        }
+
+        [HttpPost]
+        public ActionResult ChangePassword(string CurrentPassword, string NewPassword, string ConfirmPassword)
+        {
+            lock (TicketsData.Lock)
+            {
+                var data = TicketsData.Read();
+                var user = TicketsData.User(data, Session["UserId"]);
+                if ((string)user["password"] != CurrentPassword)
+                    ViewBag.Message = "The current password is wrong.";
+                else if (string.IsNullOrEmpty(NewPassword))
+                    ViewBag.Message = "Enter a new password.";
+                else if (NewPassword != ConfirmPassword)
+                    ViewBag.Message = "The new passwords differ.";
+                else
+                {
+                    user["password"] = NewPassword;
+                    TicketsData.Write(data);
+                    ViewBag.Message = "Your password is changed.";
+                }
+            }
+            return View();
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Web.Hosting;
 
 namespace Tickets_New.Models
@@ -24,6 +25,11 @@ namespace Tickets_New.Models
                 data.ReadXml(FilePath);
                 return data;
             }
+        }
+
+        public static DataRow User(DataSet data, object userId)
+        {
+            return data.Tables["users"].Rows.Cast<DataRow>().First(r => r["user_id"].Equals(userId));
         }
 
         public static void Write(DataSet data)

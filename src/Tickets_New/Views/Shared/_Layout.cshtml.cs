@@ -30,6 +30,8 @@ namespace ASP
         .top_nav img, .sidemenu img { width: 24px; height: 24px; }
         .attachment img { width: 24px; height: 24px; cursor: pointer; }
         .attachment_wrapper img { width: 16px; height: 16px; margin-right: 4px; }
+        .bootstrap-tagsinput .tag { background: #0673D9; padding: 0 4px; border-radius: .25rem; }
+        @media (min-width: 992px) { .hidden_lg { display: none; } }
         .ticket_sbtn { display: inline-block; padding: 6px 12px; background: #0673D9; color: #fff; }
         .dvloader { position: fixed; top: 0; left: 0; right: 0; bottom: 0; background: rgba(255,255,255,.6); }
         .dvloader .center { position: absolute; top: 50%; left: 50%; }
