@@ -11,6 +11,7 @@ namespace ASP
 <html>
 <head>
     <meta charset=""utf-8"" />
+    <link rel=""icon"" href=""data:,"">
     <meta name=""viewport"" content=""width=device-width, initial-scale=1.0"">
     <title>");
             Write(ViewBag.Title);
