@@ -80,7 +80,7 @@ namespace Tickets_New.Controllers
             var data = TicketsData.Read();
             Func<string, object, object> name = (table, id) => data.Tables[table].Rows.Cast<DataRow>().Where(r => r[0].Equals(id)).Select(r => r[1]).FirstOrDefault();
             var pageSize = PageSize(data);
-            var tickets = data.Tables["tickets"].Rows.Cast<DataRow>().OrderByDescending(r => (int)r["ticket_id"]).Select(r => new
+            var tickets = data.Tables["tickets"].Rows.Cast<DataRow>().OrderByDescending(r => (int)r["ticket_id"]).Skip((page - 1) * pageSize).Take(pageSize).Select(r => new
             {
                 id = r["ticket_id"],
                 subject = r["subject"],
@@ -92,8 +92,8 @@ namespace Tickets_New.Controllers
                 attachments = string.Join(", ", data.Tables["attachments"].Rows.Cast<DataRow>().Where(a => a["ticket_id"].Equals(r["ticket_id"])).Select(a => a["filename"])),
             }).ToList();
             ViewBag.Page = page;
-            ViewBag.HasNext = tickets.Count > page * pageSize;
-            return View(tickets.Skip((page - 1) * pageSize).Take(pageSize));
+            ViewBag.HasNext = data.Tables["tickets"].Rows.Count > page * pageSize;
+            return View(tickets);
         }
 
         public ActionResult UserSettings()
