@@ -3,6 +3,5 @@
 // CKEditor keeps its own dialogs without CKFinder's "Browse Server" buttons.
 var CKFinder = {
     setupCKEditor: function (editor, basePath) {
-        CKFinder.basePath = basePath;
     }
 };

@@ -31,7 +31,7 @@ namespace Tickets_New.Tests
             return Json(client.PostAsync("Tickets/Upload", form).Result);
         }
 
-        public static JsonElement Save(HttpClient client, string subject, string priority, string attachedFiles)
+        private static JsonElement Save(HttpClient client, string subject, string priority, string attachedFiles)
         {
             var ticket = new { ticket_id = "0", subject, comment = "<p>It <b>jams</b></p>", assignee = "2", laststatus = "2", attached_files = attachedFiles, brand = "1", ccs = "boss@example.com", priority };
             var body = new StringContent(JsonSerializer.Serialize(ticket), Encoding.UTF8, "application/json");
