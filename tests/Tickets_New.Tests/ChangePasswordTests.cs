@@ -1,3 +1,4 @@
+using System.IO;
 using System.Net;
 using Xunit;
 
@@ -39,6 +40,7 @@ namespace Tickets_New.Tests
             var page = Site.Post(client, "Home/ChangePassword", "CurrentPassword", "rahul123", "NewPassword", "rahul456", "ConfirmPassword", "rahul456");
             Assert.Contains("Your password is changed.", page.Content.ReadAsStringAsync().Result);
             site.SignedIn("rahul", "rahul456");
+            Assert.DoesNotContain("rahul456", File.ReadAllText(Path.Combine(site.Folder, "App_Data/Tickets.xml")));
             Assert.Equal(HttpStatusCode.OK, Site.Post(site.Client(), "Home/Login", "UserName", "rahul", "Password", "rahul123").StatusCode);
         }
     }

@@ -256,6 +256,7 @@ namespace ASP
 
 
         var addfileList = [];
+        var uploading = 0;
         var objINIT = [];
 
         function fnInv(ctrl) {
@@ -314,7 +315,8 @@ namespace ASP
                                 processData: false, // Not to process data
 
                                 data: formdata,
-                                beforeSend: function () { $("".dvloader"").hide() },
+                                beforeSend: function () { $("".dvloader"").hide(); uploading++; },
+                                complete: function () { uploading--; },
                                 success: function (result) {
                                     $(""#fileProgress"").hide();
                                     for (var i = 0; i < addfileList.length; i++) {
@@ -416,7 +418,8 @@ namespace ASP
                                 contentType: false, // Not to set any content header
                                 processData: false, // Not to process data
                                 data: formdata,
-                                beforeSend: function () { $("".dvloader"").hide(); },
+                                beforeSend: function () { $("".dvloader"").hide(); uploading++; },
+                                complete: function () { uploading--; },
                                 success: function (result) {
                                     $(""#fileProgress"").hide();
                                     for (var i = 0; i < addfileList.length; i++) {
@@ -522,7 +525,8 @@ namespace ASP
                             contentType: false, // Not to set any content header
                             processData: false, // Not to process data
                             data: formdata,
-                            beforeSend: function () { $("".dvloader"").hide(); },
+                            beforeSend: function () { $("".dvloader"").hide(); uploading++; },
+                            complete: function () { uploading--; },
                             success: function (result) {
                                 $(""#fileProgress"").hide();
                                 for (var i = 0; i < addfileList.length; i++) {
@@ -666,6 +670,11 @@ namespace ASP
                 $('#spndescerror').hide();
             }
 
+            if (uploading > 0) {
+                $('#spndescerror').text('Please wait until the attachments are uploaded').show();
+                isvalid = false;
+            }
+
             if (!isvalid) {
                 event.preventDefault();
                 return false;
@@ -732,12 +741,19 @@ namespace ASP
                     success: function (response) {
                         if (response.ErrorMessage) {
                             alert(response.ErrorMessage);
+                            $('.dvloader').hide();
+                            $(ctrl).click(function () { addticket(this); });
                             return;
                         } else {
                             if (response.result == 'Redirect') {
                                 window.location = response.url;
                             }
                         }
+                    },
+                    error: function () {
+                        fnfailed();
+                        $('.dvloader').hide();
+                        $(ctrl).click(function () { addticket(this); });
                     }
 
                 });
@@ -926,7 +942,7 @@ namespace ASP
 
 
         function fnValidateEmail(email) {
-            var expr = /^([\w-\.]+)@((\[[0-9]{1,3}\.[0-9]{1,3}\.[0-9]{1,3}\.)|(([\w-]+\.)+))([a-zA-Z]{2,4}|[0-9]{1,3})(\]?)$/;
+            var expr = /^([\w-\.]+)@((\[[0-9]{1,3}\.[0-9]{1,3}\.[0-9]{1,3}\.)|(([\w-]+\.)+))([a-zA-Z]{2,}|[0-9]{1,3})(\]?)$/;
             return expr.test(email);
         };
 
