@@ -329,12 +329,11 @@ namespace ASP
                                     }
                                     var filename = """";
                                     filename += '<div class=""attachment_wrapper"" id=""lightgallery"">';
-                                    var singlefilelist = addfileList;
-                                    for (var f = 0; f < singlefilelist.length; f++) {
+                                    for (var f = 0; f < addfileList.length; f++) {
 
-                                        if (singlefilelist[f].filename.indexOf('.') != -1) {
+                                        if (addfileList[f].filename.indexOf('.') != -1) {
 
-                                            var extension = singlefilelist[f].filename.split('.').pop();
+                                            var extension = addfileList[f].filename.split('.').pop();
                                             var fileimg = """";
                                             switch (extension) {
                                                 case ""doc"":
@@ -382,7 +381,7 @@ namespace ASP
                                                 default:
                                                     fileimg = ""attachment_thread.png""
                                             }
-                                            filename += '<p><i class=""fa fa-close"" title=""Delete File.."" imgname=""' + fnHtmlEncode(singlefilelist[f].filename) + '"" onclick=""fndeletefile(this);"" style=""float:right""></i><img src=""../assets/img/attachment/' + fileimg + '"" alt=""' + fnHtmlEncode(singlefilelist[f].filename) + '""><span imgname=""' + fnHtmlEncode(singlefilelist[f].filename) + '"" >' + fnHtmlEncode(singlefilelist[f].filename.split(""."")[0].length > 18 ? singlefilelist[f].filename.split(""."")[0].substring(0, 18) + '...' : singlefilelist[f].filename) + '&nbsp;&nbsp;</span></p>' + ' ';
+                                            filename += '<p><i class=""fa fa-close"" title=""Delete File.."" imgname=""' + fnHtmlEncode(addfileList[f].filename) + '"" onclick=""fndeletefile(this);"" style=""float:right""></i><img src=""../assets/img/attachment/' + fileimg + '"" alt=""' + fnHtmlEncode(addfileList[f].filename) + '""><span imgname=""' + fnHtmlEncode(addfileList[f].filename) + '"" >' + fnHtmlEncode(addfileList[f].filename.split(""."")[0].length > 18 ? addfileList[f].filename.split(""."")[0].substring(0, 18) + '...' : addfileList[f].filename) + '&nbsp;&nbsp;</span></p>' + ' ';
                                         }
                                     }
                                     filename += '</div>';
@@ -432,12 +431,11 @@ namespace ASP
                                     }
                                     var filename = """";
                                     filename += '<div class=""attachment_wrapper"" id=""lightgallery"">';
-                                    var singlefilelist = addfileList;
-                                    for (var f = 0; f < singlefilelist.length; f++) {
+                                    for (var f = 0; f < addfileList.length; f++) {
 
-                                        if (singlefilelist[f].filename.indexOf('.') != -1) {
+                                        if (addfileList[f].filename.indexOf('.') != -1) {
 
-                                            var extension = singlefilelist[f].filename.split('.').pop();
+                                            var extension = addfileList[f].filename.split('.').pop();
                                             var fileimg = """";
                                             switch (extension) {
                                                 case ""doc"":
@@ -486,7 +484,7 @@ namespace ASP
                                                     fileimg = ""attachment_thread.png""
                                             }
 
-                                            filename += '<p><i class=""fa fa-close"" title=""Delete File.."" imgname=""' + fnHtmlEncode(singlefilelist[f].filename) + '"" onclick=""fndeletefile(this);"" style=""float:right""></i><img src=""../assets/img/attachment/' + fileimg + '"" alt=""' + fnHtmlEncode(singlefilelist[f].filename) + '""><span imgname=""' + fnHtmlEncode(singlefilelist[f].filename) + '"" >' + fnHtmlEncode(singlefilelist[f].filename.split(""."")[0].length > 18 ? singlefilelist[f].filename.split(""."")[0].substring(0, 18) + '...' : singlefilelist[f].filename) + '&nbsp;&nbsp;</span></p>' + ' ';
+                                            filename += '<p><i class=""fa fa-close"" title=""Delete File.."" imgname=""' + fnHtmlEncode(addfileList[f].filename) + '"" onclick=""fndeletefile(this);"" style=""float:right""></i><img src=""../assets/img/attachment/' + fileimg + '"" alt=""' + fnHtmlEncode(addfileList[f].filename) + '""><span imgname=""' + fnHtmlEncode(addfileList[f].filename) + '"" >' + fnHtmlEncode(addfileList[f].filename.split(""."")[0].length > 18 ? addfileList[f].filename.split(""."")[0].substring(0, 18) + '...' : addfileList[f].filename) + '&nbsp;&nbsp;</span></p>' + ' ';
                                         }
                                     }
 
@@ -539,12 +537,11 @@ namespace ASP
                                 }
                                 var filename = """";
                                 filename += '<div class=""attachment_wrapper"" id=""lightgallery"">';
-                                var singlefilelist = addfileList;
-                                for (var f = 0; f < singlefilelist.length; f++) {
+                                for (var f = 0; f < addfileList.length; f++) {
 
-                                    if (singlefilelist[f].filename.indexOf('.') != -1) {
+                                    if (addfileList[f].filename.indexOf('.') != -1) {
 
-                                        var extension = singlefilelist[f].filename.split('.').pop();
+                                        var extension = addfileList[f].filename.split('.').pop();
                                         var fileimg = """";
                                         switch (extension) {
                                             case ""doc"":
@@ -593,7 +590,7 @@ namespace ASP
                                                 fileimg = ""attachment_thread.png""
                                         }
 
-                                        filename += '<p><i class=""fa fa-close"" title=""Delete File.."" imgname=""' + fnHtmlEncode(singlefilelist[f].filename) + '"" onclick=""fndeletefile(this);"" style=""float:right""></i><img src=""../assets/img/attachment/' + fileimg + '"" alt=""' + fnHtmlEncode(singlefilelist[f].filename) + '""><span imgname=""' + fnHtmlEncode(singlefilelist[f].filename) + '"" >' + fnHtmlEncode(singlefilelist[f].filename.split(""."")[0].length > 18 ? singlefilelist[f].filename.split(""."")[0].substring(0, 18) + '...' : singlefilelist[f].filename) + '&nbsp;&nbsp;</span></p>' + ' ';
+                                        filename += '<p><i class=""fa fa-close"" title=""Delete File.."" imgname=""' + fnHtmlEncode(addfileList[f].filename) + '"" onclick=""fndeletefile(this);"" style=""float:right""></i><img src=""../assets/img/attachment/' + fileimg + '"" alt=""' + fnHtmlEncode(addfileList[f].filename) + '""><span imgname=""' + fnHtmlEncode(addfileList[f].filename) + '"" >' + fnHtmlEncode(addfileList[f].filename.split(""."")[0].length > 18 ? addfileList[f].filename.split(""."")[0].substring(0, 18) + '...' : addfileList[f].filename) + '&nbsp;&nbsp;</span></p>' + ' ';
                                     }
                                 }
                                 filename += '</div>';
@@ -686,17 +683,15 @@ namespace ASP
             SuccessCount = 0;
             objINIT = [];
 
-            var singlefilelist = addfileList;
-
-            if (singlefilelist.length > 0) {
+            if (addfileList.length > 0) {
 
                 var hasfile = false;
-                for (var i = 0; i < singlefilelist.length; i++) {
+                for (var i = 0; i < addfileList.length; i++) {
 
-                    if (singlefilelist[i].flag == ""0"") {
+                    if (addfileList[i].flag == ""0"") {
                         hasfile = true;
 
-                        objINIT.push({ ""filename"": singlefilelist[i].File.name, ""fileuniqueid"": singlefilelist[i].fileuniqueid });
+                        objINIT.push({ ""filename"": addfileList[i].File.name, ""fileuniqueid"": addfileList[i].fileuniqueid });
 
                     }
 
@@ -777,14 +772,12 @@ namespace ASP
                 }
             }
 
-            var singlefilelist = addfileList;
-
             var filename = """";
             filename += '<div class=""attachment_wrapper"" id=""lightgallery"">';
 
-            for (var f = 0; f < singlefilelist.length; f++) {
-                if (singlefilelist[f].filename.indexOf('.') != -1) {
-                    var extension = singlefilelist[f].filename.split('.').pop();
+            for (var f = 0; f < addfileList.length; f++) {
+                if (addfileList[f].filename.indexOf('.') != -1) {
+                    var extension = addfileList[f].filename.split('.').pop();
                     var fileimg = """";
                     switch (extension) {
                         case ""doc"":
@@ -833,7 +826,7 @@ namespace ASP
                             fileimg = ""attachment_thread.png""
                     }
 
-                    filename += '<p><i class=""fa fa-close"" title=""Delete File.."" imgname=""' + fnHtmlEncode(singlefilelist[f].filename) + '"" onclick=""fndeletefile(this);"" style=""float:right""></i><img src=""../assets/img/attachment/' + fileimg + '"" alt=""' + fnHtmlEncode(singlefilelist[f].filename) + '""><span imgname=""' + fnHtmlEncode(singlefilelist[f].filename) + '"" >' + fnHtmlEncode(singlefilelist[f].filename.split(""."")[0].length > 18 ? singlefilelist[f].filename.split(""."")[0].substring(0, 18) + '...' : singlefilelist[f].filename) + '&nbsp;&nbsp;</span></p>' + ' ';
+                    filename += '<p><i class=""fa fa-close"" title=""Delete File.."" imgname=""' + fnHtmlEncode(addfileList[f].filename) + '"" onclick=""fndeletefile(this);"" style=""float:right""></i><img src=""../assets/img/attachment/' + fileimg + '"" alt=""' + fnHtmlEncode(addfileList[f].filename) + '""><span imgname=""' + fnHtmlEncode(addfileList[f].filename) + '"" >' + fnHtmlEncode(addfileList[f].filename.split(""."")[0].length > 18 ? addfileList[f].filename.split(""."")[0].substring(0, 18) + '...' : addfileList[f].filename) + '&nbsp;&nbsp;</span></p>' + ' ';
 
                 }
             }
