@@ -257,7 +257,7 @@ namespace ASP
 
         var addfileList = [];
         var uploading = 0;
-        var objINIT = [];
+        var attachedFiles = [];
 
         function fnInv(ctrl) {
             $(ctrl).siblings('input[type=file]').click();
@@ -681,7 +681,7 @@ namespace ASP
             $(ctrl).unbind('click');
 
             SuccessCount = 0;
-            objINIT = [];
+            attachedFiles = [];
 
             if (addfileList.length > 0) {
 
@@ -691,21 +691,21 @@ namespace ASP
                     if (addfileList[i].flag == ""0"") {
                         hasfile = true;
 
-                        objINIT.push({ ""filename"": addfileList[i].File.name, ""fileuniqueid"": addfileList[i].fileuniqueid });
+                        attachedFiles.push({ ""filename"": addfileList[i].File.name, ""fileuniqueid"": addfileList[i].fileuniqueid });
 
                     }
 
                 }
                 if (hasfile == true) {
 
-                    savedata(ctrl, objINIT);
+                    savedata(ctrl, attachedFiles);
 
                 }
 
             }
             else {
-                objINIT.push({ ""filename"": ""0"", ""fileuniqueid"": """" });
-                savedata(ctrl, objINIT);
+                attachedFiles.push({ ""filename"": ""0"", ""fileuniqueid"": """" });
+                savedata(ctrl, attachedFiles);
             }
         }
 
