@@ -327,8 +327,8 @@ namespace ASP
                                             }
                                         }
                                     }
-                                    var filename = """";
-                                    filename += '<div class=""attachment_wrapper"" id=""lightgallery"">';
+                                    var filelisthtml = """";
+                                    filelisthtml += '<div class=""attachment_wrapper"" id=""lightgallery"">';
                                     for (var f = 0; f < addfileList.length; f++) {
 
                                         if (addfileList[f].filename.indexOf('.') != -1) {
@@ -381,11 +381,11 @@ namespace ASP
                                                 default:
                                                     fileimg = ""attachment_thread.png""
                                             }
-                                            filename += '<p><i class=""fa fa-close"" title=""Delete File.."" imgname=""' + fnHtmlEncode(addfileList[f].filename) + '"" onclick=""fndeletefile(this);"" style=""float:right""></i><img src=""../assets/img/attachment/' + fileimg + '"" alt=""' + fnHtmlEncode(addfileList[f].filename) + '""><span imgname=""' + fnHtmlEncode(addfileList[f].filename) + '"" >' + fnHtmlEncode(addfileList[f].filename.split(""."")[0].length > 18 ? addfileList[f].filename.split(""."")[0].substring(0, 18) + '...' : addfileList[f].filename) + '&nbsp;&nbsp;</span></p>' + ' ';
+                                            filelisthtml += '<p><i class=""fa fa-close"" title=""Delete File.."" imgname=""' + fnHtmlEncode(addfileList[f].filename) + '"" onclick=""fndeletefile(this);"" style=""float:right""></i><img src=""../assets/img/attachment/' + fileimg + '"" alt=""' + fnHtmlEncode(addfileList[f].filename) + '""><span imgname=""' + fnHtmlEncode(addfileList[f].filename) + '"" >' + fnHtmlEncode(addfileList[f].filename.split(""."")[0].length > 18 ? addfileList[f].filename.split(""."")[0].substring(0, 18) + '...' : addfileList[f].filename) + '&nbsp;&nbsp;</span></p>' + ' ';
                                         }
                                     }
-                                    filename += '</div>';
-                                    $(""#divattachment"").html(filename);
+                                    filelisthtml += '</div>';
+                                    $(""#divattachment"").html(filelisthtml);
                                 },
                                 xhr: function () {
                                     var fileXhr = $.ajaxSettings.xhr();
@@ -429,8 +429,8 @@ namespace ASP
                                             }
                                         }
                                     }
-                                    var filename = """";
-                                    filename += '<div class=""attachment_wrapper"" id=""lightgallery"">';
+                                    var filelisthtml = """";
+                                    filelisthtml += '<div class=""attachment_wrapper"" id=""lightgallery"">';
                                     for (var f = 0; f < addfileList.length; f++) {
 
                                         if (addfileList[f].filename.indexOf('.') != -1) {
@@ -484,13 +484,13 @@ namespace ASP
                                                     fileimg = ""attachment_thread.png""
                                             }
 
-                                            filename += '<p><i class=""fa fa-close"" title=""Delete File.."" imgname=""' + fnHtmlEncode(addfileList[f].filename) + '"" onclick=""fndeletefile(this);"" style=""float:right""></i><img src=""../assets/img/attachment/' + fileimg + '"" alt=""' + fnHtmlEncode(addfileList[f].filename) + '""><span imgname=""' + fnHtmlEncode(addfileList[f].filename) + '"" >' + fnHtmlEncode(addfileList[f].filename.split(""."")[0].length > 18 ? addfileList[f].filename.split(""."")[0].substring(0, 18) + '...' : addfileList[f].filename) + '&nbsp;&nbsp;</span></p>' + ' ';
+                                            filelisthtml += '<p><i class=""fa fa-close"" title=""Delete File.."" imgname=""' + fnHtmlEncode(addfileList[f].filename) + '"" onclick=""fndeletefile(this);"" style=""float:right""></i><img src=""../assets/img/attachment/' + fileimg + '"" alt=""' + fnHtmlEncode(addfileList[f].filename) + '""><span imgname=""' + fnHtmlEncode(addfileList[f].filename) + '"" >' + fnHtmlEncode(addfileList[f].filename.split(""."")[0].length > 18 ? addfileList[f].filename.split(""."")[0].substring(0, 18) + '...' : addfileList[f].filename) + '&nbsp;&nbsp;</span></p>' + ' ';
                                         }
                                     }
 
 
-                                    filename += '</div>';
-                                    $(""#divattachment"").html(filename);
+                                    filelisthtml += '</div>';
+                                    $(""#divattachment"").html(filelisthtml);
                                 },
                                 xhr: function () {
                                     var fileXhr = $.ajaxSettings.xhr();
@@ -535,8 +535,8 @@ namespace ASP
                                         }
                                     }
                                 }
-                                var filename = """";
-                                filename += '<div class=""attachment_wrapper"" id=""lightgallery"">';
+                                var filelisthtml = """";
+                                filelisthtml += '<div class=""attachment_wrapper"" id=""lightgallery"">';
                                 for (var f = 0; f < addfileList.length; f++) {
 
                                     if (addfileList[f].filename.indexOf('.') != -1) {
@@ -590,11 +590,11 @@ namespace ASP
                                                 fileimg = ""attachment_thread.png""
                                         }
 
-                                        filename += '<p><i class=""fa fa-close"" title=""Delete File.."" imgname=""' + fnHtmlEncode(addfileList[f].filename) + '"" onclick=""fndeletefile(this);"" style=""float:right""></i><img src=""../assets/img/attachment/' + fileimg + '"" alt=""' + fnHtmlEncode(addfileList[f].filename) + '""><span imgname=""' + fnHtmlEncode(addfileList[f].filename) + '"" >' + fnHtmlEncode(addfileList[f].filename.split(""."")[0].length > 18 ? addfileList[f].filename.split(""."")[0].substring(0, 18) + '...' : addfileList[f].filename) + '&nbsp;&nbsp;</span></p>' + ' ';
+                                        filelisthtml += '<p><i class=""fa fa-close"" title=""Delete File.."" imgname=""' + fnHtmlEncode(addfileList[f].filename) + '"" onclick=""fndeletefile(this);"" style=""float:right""></i><img src=""../assets/img/attachment/' + fileimg + '"" alt=""' + fnHtmlEncode(addfileList[f].filename) + '""><span imgname=""' + fnHtmlEncode(addfileList[f].filename) + '"" >' + fnHtmlEncode(addfileList[f].filename.split(""."")[0].length > 18 ? addfileList[f].filename.split(""."")[0].substring(0, 18) + '...' : addfileList[f].filename) + '&nbsp;&nbsp;</span></p>' + ' ';
                                     }
                                 }
-                                filename += '</div>';
-                                $(""#divattachment"").html(filename);
+                                filelisthtml += '</div>';
+                                $(""#divattachment"").html(filelisthtml);
                             },
                             xhr: function () {
                                 var fileXhr = $.ajaxSettings.xhr();
@@ -772,8 +772,8 @@ namespace ASP
                 }
             }
 
-            var filename = """";
-            filename += '<div class=""attachment_wrapper"" id=""lightgallery"">';
+            var filelisthtml = """";
+            filelisthtml += '<div class=""attachment_wrapper"" id=""lightgallery"">';
 
             for (var f = 0; f < addfileList.length; f++) {
                 if (addfileList[f].filename.indexOf('.') != -1) {
@@ -826,12 +826,12 @@ namespace ASP
                             fileimg = ""attachment_thread.png""
                     }
 
-                    filename += '<p><i class=""fa fa-close"" title=""Delete File.."" imgname=""' + fnHtmlEncode(addfileList[f].filename) + '"" onclick=""fndeletefile(this);"" style=""float:right""></i><img src=""../assets/img/attachment/' + fileimg + '"" alt=""' + fnHtmlEncode(addfileList[f].filename) + '""><span imgname=""' + fnHtmlEncode(addfileList[f].filename) + '"" >' + fnHtmlEncode(addfileList[f].filename.split(""."")[0].length > 18 ? addfileList[f].filename.split(""."")[0].substring(0, 18) + '...' : addfileList[f].filename) + '&nbsp;&nbsp;</span></p>' + ' ';
+                    filelisthtml += '<p><i class=""fa fa-close"" title=""Delete File.."" imgname=""' + fnHtmlEncode(addfileList[f].filename) + '"" onclick=""fndeletefile(this);"" style=""float:right""></i><img src=""../assets/img/attachment/' + fileimg + '"" alt=""' + fnHtmlEncode(addfileList[f].filename) + '""><span imgname=""' + fnHtmlEncode(addfileList[f].filename) + '"" >' + fnHtmlEncode(addfileList[f].filename.split(""."")[0].length > 18 ? addfileList[f].filename.split(""."")[0].substring(0, 18) + '...' : addfileList[f].filename) + '&nbsp;&nbsp;</span></p>' + ' ';
 
                 }
             }
-            filename += '</div>';
-            $(""#divattachment"").html(filename);
+            filelisthtml += '</div>';
+            $(""#divattachment"").html(filelisthtml);
 
 
         }
