@@ -191,7 +191,7 @@ namespace ASP
                     <input type=""file"" style=""display:none;"" multiple />
                     <span><img src=""");
             Write(Href("~/assets/img/attachment.svg"));
-            WriteLiteral(@""" class=""img-fluid"" alt="""" onclick='fnInv(this);' title=""Add attachment""></span>
+            WriteLiteral(@""" class=""img-fluid"" alt="""" onclick='fnChooseFiles(this);' title=""Add attachment""></span>
                 </label>
             </div>
         </div>
@@ -259,7 +259,7 @@ namespace ASP
         var uploading = 0;
         var attachedFiles = [];
 
-        function fnInv(ctrl) {
+        function fnChooseFiles(ctrl) {
             $(ctrl).siblings('input[type=file]').click();
         }
 
