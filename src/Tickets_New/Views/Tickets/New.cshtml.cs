@@ -856,7 +856,7 @@ namespace ASP
                         }
                     }
 
-                    $.each(uniqueNames, function (data, value) {
+                    $.each(uniqueNames, function (index, value) {
 
                         var group = $('<optgroup />').attr('label', value);
 
@@ -874,7 +874,7 @@ namespace ASP
 
                     $(""#ddlpriority"").empty();
                     $(""#ddlpriority"").append($(""<option></option>"").val('0').html('-- Select --'));
-                    $.each(res[1], function (data, value) {
+                    $.each(res[1], function (index, value) {
 
                         $(""#ddlpriority"").append($(""<option></option>"").val(value.priority_id).text(value.priority_name));
                     });
@@ -882,7 +882,7 @@ namespace ASP
 
                     $(""#ddlbrand"").empty();
                     $(""#ddlbrand"").append($(""<option></option>"").val('0').html('-- Select --'));
-                    $.each(res[2], function (data, value) {
+                    $.each(res[2], function (index, value) {
 
                         $(""#ddlbrand"").append($(""<option></option>"").val(value.brand_id).text(value.brand_name));
                     });
